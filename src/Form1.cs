@@ -149,7 +149,7 @@ namespace TextReducers
             object missing = Missing.Value;
             // One Word instance serves the whole run and is quit on both the cancel path and the
             // normal end, so no Word process is left behind when the loop finishes.
-            Type typeFromProgID = Type.GetTypeFromProgID("Word.Application");
+            Type typeFromProgID = Type.GetType("Word.Application") ?? Type.GetTypeFromProgID("Word.Application");
             object wordApp = Activator.CreateInstance(typeFromProgID);
             foreach (DataGridViewRow row in this.dataGridView1.Rows)
             {
@@ -220,7 +220,7 @@ namespace TextReducers
                 this.label3.Text = "Добавлено 0 файлов из " + this.progressBar1.Maximum.ToString();
                 this.progressBar1.Value = 0;
                 object missing = Missing.Value;
-                Type typeFromProgID = Type.GetTypeFromProgID("Word.Application");
+                Type typeFromProgID = Type.GetType("Word.Application") ?? Type.GetTypeFromProgID("Word.Application");
                 object wordApp = Activator.CreateInstance(typeFromProgID);
                 FileInfo[] array = rtfFiles;
                 for (int i = 0; i < array.Length; i++)
@@ -277,7 +277,7 @@ namespace TextReducers
                 this.label3.Text = "Добавлено 0 файлов из " + this.progressBar1.Maximum.ToString();
                 this.progressBar1.Value = 0;
                 object missing = Missing.Value;
-                Type typeFromProgID = Type.GetTypeFromProgID("Word.Application");
+                Type typeFromProgID = Type.GetType("Word.Application") ?? Type.GetTypeFromProgID("Word.Application");
                 object wordApp = Activator.CreateInstance(typeFromProgID);
                 string[] fileNames = openFileDialog.FileNames;
                 for (int i = 0; i < fileNames.Length; i++)
