@@ -357,9 +357,9 @@ namespace TextReducers
             if (MessageBox.Show("Вы действительно хотите очистить список файлов?", "Вопрос", MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
             {
                 this.dataGridView1.Rows.Clear();
-                // The header glyph doubles as the select-all state; it is reset to "□" so the next
-                // header click checks every row.
-                this.dataGridView1.Columns[0].HeaderText = "□";
+                // The header glyph doubles as the select-all state; it is reset to "■", as at start,
+                // because rows added next start checked, so the next header click unchecks them.
+                this.dataGridView1.Columns[0].HeaderText = "■";
             }
         }
 

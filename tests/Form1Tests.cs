@@ -94,6 +94,34 @@ namespace TextReducers.Tests
             Assert.Equal(Latin, File.ReadAllText(latin));
         }
 
+        [Fact]
+        public void ClearEmptiesTheListOnYesAndResetsTheHeader()
+        {
+            this.AddFiles(this.Write("a.rtf", Latin));
+            this.ClickHeader();
+
+            Answer(DialogResult.No, () => this.Call("button4_Click", null, EventArgs.Empty));
+            Assert.Equal(1, this.Grid.Rows.Count);
+
+            Answer(DialogResult.Yes, () => this.Call("button4_Click", null, EventArgs.Empty));
+            Assert.Equal(0, this.Grid.Rows.Count);
+            Assert.Equal("■", this.Grid.Columns[0].HeaderText);
+        }
+
+        [Fact]
+        public void HeaderClickUnchecksThenChecksEveryRow()
+        {
+            this.AddFiles(this.Write("a.rtf", Latin), this.Write("b.rtf", Cyrillic));
+
+            this.ClickHeader();
+            Assert.Equal(new object[] { false, false }, this.Grid.Rows.Cast<DataGridViewRow>().Select(r => r.Cells[0].Value));
+            Assert.Equal("□", this.Grid.Columns[0].HeaderText);
+
+            this.ClickHeader();
+            Assert.Equal(new object[] { true, true }, this.Grid.Rows.Cast<DataGridViewRow>().Select(r => r.Cells[0].Value));
+            Assert.Equal("■", this.Grid.Columns[0].HeaderText);
+        }
+
         private DataGridView Grid
         {
             get { return this.Field<DataGridView>("dataGridView1"); }
@@ -140,6 +168,12 @@ namespace TextReducers.Tests
             {
                 this.Call("AddFileInList", word, path);
             }
+        }
+
+        private void ClickHeader()
+        {
+            MouseEventArgs click = new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0);
+            this.Call("dataGridView1_ColumnHeaderMouseClick", this.Grid, new DataGridViewCellMouseEventArgs(0, -1, 5, 5, click));
         }
 
         private T Field<T>(string name)
