@@ -37,9 +37,9 @@ namespace TextReducers.Tests
             string binary = this.Write("c.doc", "PK\u0003\u0004 not rtf");
             this.AddFiles(latin, cyrillic, latin, binary);
 
-            Assert.Equal(new[] { latin, cyrillic }, this.Grid.Rows.Cast<DataGridViewRow>().Select(r => r.Cells[1].Value));
-            Assert.Equal(new object[] { true, true }, this.Grid.Rows.Cast<DataGridViewRow>().Select(r => r.Cells[0].Value));
-            Assert.Equal(new object[] { 28, 11 }, this.Grid.Rows.Cast<DataGridViewRow>().Select(r => r.Cells[2].Value));
+            Assert.Equal(new[] { latin, cyrillic }, this.Column(1));
+            Assert.Equal(new object[] { true, true }, this.Column(0));
+            Assert.Equal(new object[] { 28, 11 }, this.Column(2));
             Assert.Equal("PK\u0003\u0004 not rtf", File.ReadAllText(binary));
         }
 
@@ -58,7 +58,7 @@ namespace TextReducers.Tests
             Assert.Equal("Hello bo", ReadText(latin));
             Assert.Equal("При", ReadText(cyrillic));
             Assert.Equal(Latin, File.ReadAllText(untouched));
-            Assert.Equal(new object[] { 8, 3, null }, this.Grid.Rows.Cast<DataGridViewRow>().Select(r => r.Cells[3].Value));
+            Assert.Equal(new object[] { 8, 3, null }, this.Column(3));
         }
 
         [Fact]
@@ -114,17 +114,22 @@ namespace TextReducers.Tests
             this.AddFiles(this.Write("a.rtf", Latin), this.Write("b.rtf", Cyrillic));
 
             this.ClickHeader();
-            Assert.Equal(new object[] { false, false }, this.Grid.Rows.Cast<DataGridViewRow>().Select(r => r.Cells[0].Value));
+            Assert.Equal(new object[] { false, false }, this.Column(0));
             Assert.Equal("□", this.Grid.Columns[0].HeaderText);
 
             this.ClickHeader();
-            Assert.Equal(new object[] { true, true }, this.Grid.Rows.Cast<DataGridViewRow>().Select(r => r.Cells[0].Value));
+            Assert.Equal(new object[] { true, true }, this.Column(0));
             Assert.Equal("■", this.Grid.Columns[0].HeaderText);
         }
 
         private DataGridView Grid
         {
             get { return this.Field<DataGridView>("dataGridView1"); }
+        }
+
+        private object[] Column(int index)
+        {
+            return this.Grid.Rows.Cast<DataGridViewRow>().Select(r => r.Cells[index].Value).ToArray();
         }
 
         private static string ReadText(string path)
