@@ -175,8 +175,10 @@ namespace TextReducers
                         // Target length is the floor of count*percent/100 in integer math: 1234
                         // characters at 30% gives 37020/100 = 370. The multiply comes first, so a
                         // count above about 21 million overflows int at 100%.
-                        this.processFile(wordApp, row.Cells[1].Value.ToString(), int.Parse(row.Cells[2].Value.ToString()) * percent / 100);
-                        this.setCellText(int.Parse(row.Cells[2].Value.ToString()) * percent / 100, row);
+                        if (this.processFile(wordApp, row.Cells[1].Value.ToString(), int.Parse(row.Cells[2].Value.ToString()) * percent / 100))
+                        {
+                            this.setCellText(int.Parse(row.Cells[2].Value.ToString()) * percent / 100, row);
+                        }
                         // Forces collection of the per-file COM wrappers so their references to
                         // the document are released before the next file opens.
                         GC.Collect();
@@ -592,7 +594,7 @@ namespace TextReducers
             this.PerformLayout();
         }
 
-        private void processFile(object wordapp, string fileName, int newCount)
+        private bool processFile(object wordapp, string fileName, int newCount)
         {
             object readOnly = false;
             object visible = true;
@@ -656,9 +658,12 @@ namespace TextReducers
                 missing,
                 missing
                 });
+                return true;
             }
             catch
             {
+                // A failed file is left for Quit(false) to close unsaved and gets no new size.
+                return false;
             }
         }
 

@@ -49,8 +49,10 @@ namespace TextReducers.Tests
             string latin = this.Write("a.rtf", Latin);
             string cyrillic = this.Write("b.rtf", Cyrillic);
             string untouched = this.Write("c.rtf", Latin);
-            this.AddFiles(latin, cyrillic, untouched);
+            string removed = this.Write("d.rtf", Latin);
+            this.AddFiles(latin, cyrillic, untouched, removed);
             this.Grid.Rows[2].Cells[0].Value = false;
+            File.Delete(removed);
             this.Field<NumericUpDown>("numericUpDown1").Value = 30;
 
             Answer(DialogResult.OK, () => this.Call("backgroundWorker1_DoWork", null, new DoWorkEventArgs(null)));
@@ -58,7 +60,7 @@ namespace TextReducers.Tests
             Assert.Equal("Hello bo", ReadText(latin));
             Assert.Equal("При", ReadText(cyrillic));
             Assert.Equal(Latin, File.ReadAllText(untouched));
-            Assert.Equal(new object[] { 8, 3, null }, this.Column(3));
+            Assert.Equal(new object[] { 8, 3, null, null }, this.Column(3));
         }
 
         [Fact]
