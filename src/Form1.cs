@@ -53,8 +53,8 @@ namespace TextReducers
         public Form1()
         {
             this.InitializeComponent();
-            ToolTip val = new ToolTip();
-            val.SetToolTip(this.button5, "Справка по работе с программой");
+            ToolTip toolTip = new ToolTip();
+            toolTip.SetToolTip(this.button5, "Справка по работе с программой");
         }
 
         protected override void Dispose(bool disposing)
@@ -114,7 +114,7 @@ namespace TextReducers
                 object characters = document.GetType().InvokeMember("Characters", BindingFlags.GetProperty, null, document, null);
                 // The count is taken while the document is open and stored in cell 2; processing
                 // later parses that cell back, so it must stay an integer.
-                int value = (int)characters.GetType().InvokeMember("Count", BindingFlags.GetProperty, null, characters, null);
+                int count = (int)characters.GetType().InvokeMember("Count", BindingFlags.GetProperty, null, characters, null);
                 // Close with all arguments missing uses Word's default save behavior; the document
                 // was not modified, so nothing is written.
                 document.GetType().InvokeMember("Close", BindingFlags.InvokeMethod, null, document, new object[]
@@ -126,7 +126,7 @@ namespace TextReducers
                 DataGridViewRow dataGridViewRow = this.dataGridView1.Rows[this.dataGridView1.Rows.Add()];
                 dataGridViewRow.Cells[0].Value = true;
                 dataGridViewRow.Cells[1].Value = fileName;
-                dataGridViewRow.Cells[2].Value = value;
+                dataGridViewRow.Cells[2].Value = count;
             }
             catch
             {
@@ -149,8 +149,8 @@ namespace TextReducers
             object missing = Missing.Value;
             // One Word instance serves the whole run and is quit on both the cancel path and the
             // normal end, so no Word process is left behind when the loop finishes.
-            Type typeFromProgID = Type.GetType("Word.Application") ?? Type.GetTypeFromProgID("Word.Application");
-            object wordApp = Activator.CreateInstance(typeFromProgID);
+            Type wordType = Type.GetType("Word.Application") ?? Type.GetTypeFromProgID("Word.Application");
+            object wordApp = Activator.CreateInstance(wordType);
             foreach (DataGridViewRow row in this.dataGridView1.Rows)
             {
                 // Cancellation is checked only between files; a file already being processed
@@ -222,8 +222,8 @@ namespace TextReducers
                 this.label3.Text = "Добавлено 0 файлов из " + this.progressBar1.Maximum.ToString();
                 this.progressBar1.Value = 0;
                 object missing = Missing.Value;
-                Type typeFromProgID = Type.GetType("Word.Application") ?? Type.GetTypeFromProgID("Word.Application");
-                object wordApp = Activator.CreateInstance(typeFromProgID);
+                Type wordType = Type.GetType("Word.Application") ?? Type.GetTypeFromProgID("Word.Application");
+                object wordApp = Activator.CreateInstance(wordType);
                 FileInfo[] array = rtfFiles;
                 for (int i = 0; i < array.Length; i++)
                 {
@@ -279,8 +279,8 @@ namespace TextReducers
                 this.label3.Text = "Добавлено 0 файлов из " + this.progressBar1.Maximum.ToString();
                 this.progressBar1.Value = 0;
                 object missing = Missing.Value;
-                Type typeFromProgID = Type.GetType("Word.Application") ?? Type.GetTypeFromProgID("Word.Application");
-                object wordApp = Activator.CreateInstance(typeFromProgID);
+                Type wordType = Type.GetType("Word.Application") ?? Type.GetTypeFromProgID("Word.Application");
+                object wordApp = Activator.CreateInstance(wordType);
                 string[] fileNames = openFileDialog.FileNames;
                 for (int i = 0; i < fileNames.Length; i++)
                 {
@@ -323,16 +323,16 @@ namespace TextReducers
                 {
                     if (percent != 100)
                     {
-                        bool flag = false;
+                        bool anyChecked = false;
                         foreach (DataGridViewRow row in this.dataGridView1.Rows)
                         {
                             if (row.Cells[0].Value != null && (bool)row.Cells[0].Value)
                             {
-                                flag = true;
+                                anyChecked = true;
                                 break;
                             }
                         }
-                        if (!flag)
+                        if (!anyChecked)
                         {
                             MessageBox.Show("Нет данных для обработки");
                         }
@@ -386,9 +386,9 @@ namespace TextReducers
                 }
                 else
                 {
-                    foreach (DataGridViewRow row2 in this.dataGridView1.Rows)
+                    foreach (DataGridViewRow row in this.dataGridView1.Rows)
                     {
-                        row2.Cells[0].Value = false;
+                        row.Cells[0].Value = false;
                     }
                     this.dataGridView1.Columns[0].HeaderText = "□";
                 }
@@ -682,15 +682,15 @@ namespace TextReducers
             this.button3.Text = text;
         }
 
-        private void setCellText(int text, DataGridViewRow row)
+        private void setCellText(int newCount, DataGridViewRow row)
         {
             if (this.dataGridView1.InvokeRequired)
             {
                 Form1.setCell func = this.setCellText;
-                this.Invoke(func, text, row);
+                this.Invoke(func, newCount, row);
                 return;
             }
-            row.Cells[3].Value = text;
+            row.Cells[3].Value = newCount;
         }
 
         private void setLabelText(string text)
@@ -745,7 +745,7 @@ namespace TextReducers
 
         private delegate void progressVal(int num);
 
-        private delegate void setCell(int text, DataGridViewRow row);
+        private delegate void setCell(int newCount, DataGridViewRow row);
 
         private delegate void setLabel(string text);
     }
