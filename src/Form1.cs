@@ -224,10 +224,8 @@ namespace TextReducers
                 object missing = Missing.Value;
                 Type wordType = Type.GetType("Word.Application") ?? Type.GetTypeFromProgID("Word.Application");
                 object wordApp = Activator.CreateInstance(wordType);
-                FileInfo[] array = rtfFiles;
-                for (int i = 0; i < array.Length; i++)
+                foreach (FileInfo fileInfo in rtfFiles)
                 {
-                    FileInfo fileInfo = array[i];
                     this.AddFileInList(wordApp, fileInfo.FullName);
                     this.progressBar1.Value++;
                     this.label3.Text = "Добавлено " + this.progressBar1.Value.ToString() + " файлов из " + this.progressBar1.Maximum.ToString();
@@ -235,19 +233,15 @@ namespace TextReducers
                     // between files. The form still accepts clicks during this time.
                     Application.DoEvents();
                 }
-                array = docFiles;
-                for (int i = 0; i < array.Length; i++)
+                foreach (FileInfo fileInfo in docFiles)
                 {
-                    FileInfo fileInfo = array[i];
                     this.AddFileInList(wordApp, fileInfo.FullName);
                     this.progressBar1.Value++;
                     this.label3.Text = "Добавлено " + this.progressBar1.Value.ToString() + " файлов из " + this.progressBar1.Maximum.ToString();
                     Application.DoEvents();
                 }
-                array = docsFiles;
-                for (int i = 0; i < array.Length; i++)
+                foreach (FileInfo fileInfo in docsFiles)
                 {
-                    FileInfo fileInfo = array[i];
                     this.AddFileInList(wordApp, fileInfo.FullName);
                     this.progressBar1.Value++;
                     this.label3.Text = "Добавлено " + this.progressBar1.Value.ToString() + " файлов из " + this.progressBar1.Maximum.ToString();
@@ -281,10 +275,8 @@ namespace TextReducers
                 object missing = Missing.Value;
                 Type wordType = Type.GetType("Word.Application") ?? Type.GetTypeFromProgID("Word.Application");
                 object wordApp = Activator.CreateInstance(wordType);
-                string[] fileNames = openFileDialog.FileNames;
-                for (int i = 0; i < fileNames.Length; i++)
+                foreach (string fileName in openFileDialog.FileNames)
                 {
-                    string fileName = fileNames[i];
                     this.AddFileInList(wordApp, fileName);
                     this.progressBar1.Value++;
                     this.label3.Text = "Добавлено " + this.progressBar1.Value.ToString() + " файлов из " + this.progressBar1.Maximum.ToString();
